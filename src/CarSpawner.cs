@@ -82,7 +82,7 @@ public class CarSpawner : MonoBehaviour
         {
             Cash = Cash - prices[selectedCarIndex];
             PlayerPrefs.SetInt("cash", Cash);
-            price.text = "" + Cash;
+            cash.text = "" + Cash;
             print("the value of cash " + Cash);
             // The flag is set before serializing so the saved array includes this purchase.
             _lock[selectedCarIndex] = true;

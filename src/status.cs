@@ -164,17 +164,17 @@ public class status : MonoBehaviour {
     public void OnNextInvoke()
     {
         string myLevelMeter = PlayerPrefs.GetString("PlayLevel");
-        // PlayLevel must hold a number such as "1.2". Adding 0.1 gives 1.3, which loads
-        // "Level1.3".
+        // PlayLevel must hold a number such as "1.2". Adding 0.1 gives 1.3, printed with seven
+        // significant digits as "1.3", which loads "Level1.3".
         float NumberLevel = float.Parse(myLevelMeter);
 
         float levelnumber = NumberLevel + 0.1f;
-        string levelnumberMade = "" + levelnumber;
+        string levelnumberMade = levelnumber.ToString("G7");
         PlayerPrefs.SetString("PlayLevel", levelnumberMade);
        
         print(PlayerPrefs.GetString("PlayLevel"));
 
-        Application.LoadLevel("Level" + levelnumber);
+        Application.LoadLevel("Level" + levelnumberMade);
         bannerView.Destroy();
 
         // Needed because the caller left timeScale near zero.
