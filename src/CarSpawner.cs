@@ -68,6 +68,7 @@ public class CarSpawner : MonoBehaviour
         Deserialize.Binder = new LockDataBinder();
         bool[] newData = Deserialize.DeserializeFromString<bool[]>(text);
         _lock = newData;
+        UpdateButtons(selectedCarIndex);
     }
 
 

@@ -164,12 +164,12 @@ public class status : MonoBehaviour {
     public void OnNextInvoke()
     {
         string myLevelMeter = PlayerPrefs.GetString("PlayLevel");
-        // PlayLevel must hold a number such as "1.2". Adding 0.1 gives 1.3, printed with seven
-        // significant digits as "1.3", which loads "Level1.3".
-        float NumberLevel = float.Parse(myLevelMeter);
+        // PlayLevel must hold world and level such as "1.2". The level after the dot goes up by
+        // one, so "1.2" loads "Level1.3" and "1.9" loads "Level1.10".
+        int NumberLevel = int.Parse(myLevelMeter.Substring(myLevelMeter.IndexOf('.') + 1));
 
-        float levelnumber = NumberLevel + 0.1f;
-        string levelnumberMade = levelnumber.ToString("G7");
+        int levelnumber = NumberLevel + 1;
+        string levelnumberMade = myLevelMeter.Substring(0, myLevelMeter.IndexOf('.') + 1) + levelnumber;
         PlayerPrefs.SetString("PlayLevel", levelnumberMade);
        
         print(PlayerPrefs.GetString("PlayLevel"));

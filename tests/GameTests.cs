@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
@@ -253,6 +254,7 @@ public class GameTests
     [Fact]
     public void NextFromLevel2OpensLevel3AfterTheDelay()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Open("World1");
         Game.Do("LevelSelectScript.Selectlevel 1.2");
         Game.Do("trigger Finish");
@@ -262,6 +264,11 @@ public class GameTests
         Game.Do("wait 11");
         Assert.Equal("Level1.3", Application.loadedLevelName);
         Assert.Equal("1.3", PlayerPrefs.GetString("PlayLevel"));
+        PlayerPrefs.SetString("PlayLevel", "1.9");
+        Game.Do("status.OnNext");
+        Game.Do("wait 11");
+        Assert.Equal("1.10", PlayerPrefs.GetString("PlayLevel"));
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
     }
 
     [Fact]
