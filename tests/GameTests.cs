@@ -254,6 +254,7 @@ public class GameTests
     [Fact]
     public void NextFromLevel2OpensLevel3AfterTheDelay()
     {
+        CultureInfo culture = CultureInfo.CurrentCulture;
         CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Open("World1");
         Game.Do("LevelSelectScript.Selectlevel 1.2");
@@ -268,7 +269,7 @@ public class GameTests
         Game.Do("status.OnNext");
         Game.Do("wait 11");
         Assert.Equal("1.10", PlayerPrefs.GetString("PlayLevel"));
-        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        CultureInfo.CurrentCulture = culture;
     }
 
     [Fact]
