@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -62,11 +63,11 @@ public class CarSpawner : MonoBehaviour
         UpdateButtons(selectedCarIndex);
         Spawn();
         string text = PlayerPrefs.GetString("Player Data");
-        System.Runtime.Serialization.Formatters.Binary.BinaryFormatter Deserialize = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+        BinaryFormatter formatter = new BinaryFormatter();
         // Only bool[] is accepted from the saved string; any other type name throws
         // SerializationException.
-        Deserialize.Binder = new LockDataBinder();
-        bool[] newData = Deserialize.DeserializeFromString<bool[]>(text);
+        formatter.Binder = new LockDataBinder();
+        bool[] newData = formatter.DeserializeFromString<bool[]>(text);
         _lock = newData;
         UpdateButtons(selectedCarIndex);
     }
@@ -87,8 +88,8 @@ public class CarSpawner : MonoBehaviour
             print("the value of cash " + Cash);
             // The flag is set before serializing so the saved array includes this purchase.
             _lock[selectedCarIndex] = true;
-            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter serialize = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-            string _data = serialize.SerializeToString(_lock);
+            BinaryFormatter formatter = new BinaryFormatter();
+            string _data = formatter.SerializeToString(_lock);
             print("_Lock[Selected Index]" + _lock[selectedCarIndex]);
             PlayerPrefs.SetString("Player Data", _data);
             UpdateButtons(selectedCarIndex);
