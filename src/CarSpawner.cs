@@ -109,21 +109,21 @@ public class CarSpawner : MonoBehaviour
         Cash = PlayerPrefs.GetInt("cash");
         cash.text = "" + Cash;
     }
-    public void UpdateButtons(int a)
+    public void UpdateButtons(int index)
     {
 
         Cash = PlayerPrefs.GetInt("cash");
         cash.text = "" + Cash;
         // Owned cars show select and garage and hide buy. Their price is zeroed in memory so Spawn
         // shows 0.
-        if (_lock[a] == true)
+        if (_lock[index] == true)
         {
             select.SetActive(true);
             buy.SetActive(false);
             garagbtn.SetActive(true);
-            prices[a] = 0;
+            prices[index] = 0;
         }
-        if (_lock[a] != true)
+        if (_lock[index] != true)
         {
             buy.SetActive(true);
             select.SetActive(false);
