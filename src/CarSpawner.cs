@@ -237,7 +237,7 @@ public class CarSpawner : MonoBehaviour
         }
 
         // Instantiating vehicle prefab in clone of last control vehicle.
-        GameObject clone = (GameObject)Instantiate(selectableVehicles[selectedCarIndex].gameObject, spawnPosition + Vector3.up, Quaternion.identity);
+        GameObject clone = Instantiate(selectableVehicles[selectedCarIndex].gameObject, spawnPosition + Vector3.up, Quaternion.identity);
         // Marking the clone controllable lets the next Spawn find and replace it.
         clone.GetComponent<RCC_CarControllerV3>().canControl = true;
 
