@@ -12,8 +12,8 @@ public class CollisionDet : MonoBehaviour {
  void Start () {
         collde = false;
         // Needs an object tagged "status" with a status component, or Start throws.
-        GameObject fuel = GameObject.FindGameObjectWithTag("status");
-        status = fuel.GetComponent<status>();
+        GameObject statusObject = GameObject.FindGameObjectWithTag("status");
+        status = statusObject.GetComponent<status>();
     }
 
  // Update is called once per frame
