@@ -163,13 +163,13 @@ public class status : MonoBehaviour {
     }
     public void OnNextInvoke()
     {
-        string myLevelMeter = PlayerPrefs.GetString("PlayLevel");
+        string playLevel = PlayerPrefs.GetString("PlayLevel");
         // PlayLevel must hold world and level such as "1.2". The level after the dot goes up by
         // one, so "1.2" loads "Level1.3" and "1.9" loads "Level1.10".
-        int NumberLevel = int.Parse(myLevelMeter.Substring(myLevelMeter.IndexOf('.') + 1));
+        int NumberLevel = int.Parse(playLevel.Substring(playLevel.IndexOf('.') + 1));
 
         int levelnumber = NumberLevel + 1;
-        string levelnumberMade = myLevelMeter.Substring(0, myLevelMeter.IndexOf('.') + 1) + levelnumber;
+        string levelnumberMade = playLevel.Substring(0, playLevel.IndexOf('.') + 1) + levelnumber;
         PlayerPrefs.SetString("PlayLevel", levelnumberMade);
        
         print(PlayerPrefs.GetString("PlayLevel"));
