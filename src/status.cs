@@ -68,9 +68,8 @@ public class status : MonoBehaviour {
     public void _GameWon()
     {
         int levelplayed = Application.loadedLevel;
-        int cashcollect = PlayerPrefs.GetInt("menuSelectedCar") + 1;
         // The reward is the build index times 275, so index 3 gives 825.
-        cashcollect = levelplayed *275;
+        int cashcollect = levelplayed *275;
 
         int totalcash = PlayerPrefs.GetInt("cash");
         totalcash += cashcollect;
